@@ -1,0 +1,21 @@
+// Stand-in for the language filter COM server (FILTERLANGUAGESLib.FilterLanguagePair). There is no
+// COM on these machines, so this managed class takes its place and reads the same engine list as
+// the XlateHelper stand-in.
+using System.Linq;
+using SolviDex;
+
+namespace FILTERLANGUAGESLib
+{
+    public class FilterLanguagePair
+    {
+        public object GetFilteringLanguagePairs()
+        {
+            return Engine.Load().Select(e => e.Pair).ToArray();
+        }
+
+        public object GetFilteringLanguages()
+        {
+            return Engine.Load().SelectMany(e => Engine.Languages(e.Pair)).Distinct().ToArray();
+        }
+    }
+}
