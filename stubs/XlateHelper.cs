@@ -43,6 +43,11 @@ namespace SolviDex
             return engines;
         }
 
+        public string Word(string word)
+        {
+            return Glossary.TryGetValue(word, out string target) ? target : word;
+        }
+
         public static string[] Languages(string pair)
         {
             return new[] { pair.Substring(0, pair.IndexOf(' ')), pair.Substring(pair.LastIndexOf(' ') + 1) };
@@ -53,7 +58,6 @@ namespace SolviDex
     {
         private readonly List<Engine> fEngines = Engine.Load();
         private string fPair;
-        private string fStyle;
         private int fModeHTML;
 
         private Engine Find(string pair)
@@ -104,10 +108,10 @@ namespace SolviDex
             fPair = bstrPair;
         }
 
+        // One glossary serves every style of a pair, so the style does not change the result.
         public void SetEnginePairAndPrefs(string pair, string style)
         {
             fPair = pair;
-            fStyle = style;
         }
 
         public void SetModeHTML(int mode)
@@ -118,7 +122,7 @@ namespace SolviDex
         public string SyncTranslate(string bstrSrc)
         {
             Engine engine = Find(fPair);
-            MatchEvaluator word = m => engine.Glossary.TryGetValue(m.Value, out string target) ? target : m.Value;
+            MatchEvaluator word = m => engine.Word(m.Value);
             if (fModeHTML == 0)
                 return Regex.Replace(bstrSrc, @"\w+", word);
             return String.Concat(Regex.Split(bstrSrc, "(<[^>]*>)")
@@ -127,7 +131,7 @@ namespace SolviDex
 
         public string SyncTranslateForWord(string bstrSrc)
         {
-            return Find(fPair).Glossary.TryGetValue(bstrSrc, out string target) ? target : bstrSrc;
+            return Find(fPair).Word(bstrSrc);
         }
 
         public void GetDefaultFontName(string pair, out string srcFont, out string dstFont)
