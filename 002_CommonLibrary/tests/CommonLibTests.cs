@@ -38,7 +38,7 @@ namespace CommonLibrary.Tests
 
         private void Engines(params string[] pairs)
         {
-            fEngineList = Path.GetTempFileName();
+            fEngineList = fEngineList ?? Path.GetTempFileName();
             File.WriteAllLines(fEngineList, Array.ConvertAll(pairs, p => p + " | Standard | Arial | Arial | hello=hi"));
             Environment.SetEnvironmentVariable("XLATEHELPER_ENGINES", fEngineList);
         }
