@@ -668,13 +668,19 @@ namespace CommonLibrary
                 g_TranslationOK = false;
                 fXlateHelper.SetEnginePairAndPrefs(fEnginePair, fEngineStyle);
                 string strDst = "";
-                // The HTML mode applies only to this call and is reset to 0 afterwards. If
-                // SyncTranslate throws, the reset is skipped.
+                // The HTML mode applies only to this call and is reset to 0 afterwards, also
+                // when SyncTranslate throws.
                 if (nModeHTML != 0)
                 {
                     fXlateHelper.SetModeHTML(nModeHTML);
-                    strDst = fXlateHelper.SyncTranslate(strSrc);
-                    fXlateHelper.SetModeHTML(0);
+                    try
+                    {
+                        strDst = fXlateHelper.SyncTranslate(strSrc);
+                    }
+                    finally
+                    {
+                        fXlateHelper.SetModeHTML(0);
+                    }
                 }
                 else
                 {
@@ -870,6 +876,7 @@ namespace CommonLibrary
                 string exe, path;
                 RegistryKey regKey = Registry.LocalMachine.OpenSubKey(CommonLib.fHelpInfoKey);
                 path = (String)regKey.GetValue(CommonLib.fHelpInfoName);
+                regKey.Close();
                 exe = path + "\\AddinFiles" + file;
                 Help.ShowHelp(null, exe, HelpNavigator.Topic, contents);
             }
