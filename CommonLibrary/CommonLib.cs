@@ -27,11 +27,11 @@ namespace CommonLibrary
         private const string fProgID_Agent = PRODUCTKEY + "Agent" + ".LVSpeech";
         private const string fProgID_TranslationAssistant = PRODUCTKEY+ "TranslationAssistant" + ".Application";
         private const string fStatusRegistryKey = @"Software\DalleTia_Corp\" + PRODUCTID + @"\Chrome";
-        private const string fEngiePairName = @"EnginePair";
-        private const string fEngieSourceName = @"EngineSource";
-        private const string fEngieTargetName = @"EngineTarget";
-        private const string fEngieStyleName = @"EngineStyle";
-        private const string fExtentionPopupName = @"PopupSearch";
+        private const string fEnginePairName = @"EnginePair";
+        private const string fEngineSourceName = @"EngineSource";
+        private const string fEngineTargetName = @"EngineTarget";
+        private const string fEngineStyleName = @"EngineStyle";
+        private const string fExtensionPopupName = @"PopupSearch";
         /* Chromeレジストリ */
         private const string CHROME_NATIVEMESSAGINGHOSTS = @"Software\Google\Chrome\NativeMessagingHosts";
         private const string CHROME_NATIVEKEY = @"jp.co.dalletia.trans.koryaisp";
@@ -298,10 +298,10 @@ namespace CommonLibrary
             {
                 String keyname = CommonLib.fStatusRegistryKey + "\\" + subkey;
                 RegistryKey regKey = Registry.CurrentUser.CreateSubKey(keyname, RegistryKeyPermissionCheck.ReadWriteSubTree);
-                fEnginePair = (String)regKey.GetValue(fEngiePairName, fEnginePair);
-                fSourceLanguage = (String)regKey.GetValue(fEngieSourceName, fSourceLanguage);
-                fTargetLanguage = (String)regKey.GetValue(fEngieTargetName, fTargetLanguage);
-                fEngineStyle = (String)regKey.GetValue(fEngieStyleName, fEngineStyle);
+                fEnginePair = (String)regKey.GetValue(fEnginePairName, fEnginePair);
+                fSourceLanguage = (String)regKey.GetValue(fEngineSourceName, fSourceLanguage);
+                fTargetLanguage = (String)regKey.GetValue(fEngineTargetName, fTargetLanguage);
+                fEngineStyle = (String)regKey.GetValue(fEngineStyleName, fEngineStyle);
                 regKey.Close();
             }
             catch
@@ -319,10 +319,10 @@ namespace CommonLibrary
             {
                 String keyname = CommonLib.fStatusRegistryKey + "\\" + subkey;
                 RegistryKey regKey = Registry.CurrentUser.CreateSubKey(keyname, RegistryKeyPermissionCheck.ReadWriteSubTree);
-                regKey.SetValue(fEngiePairName, fEnginePair);
-                regKey.SetValue(fEngieSourceName, fSourceLanguage);
-                regKey.SetValue(fEngieTargetName, fTargetLanguage);
-                regKey.SetValue(fEngieStyleName, fEngineStyle);
+                regKey.SetValue(fEnginePairName, fEnginePair);
+                regKey.SetValue(fEngineSourceName, fSourceLanguage);
+                regKey.SetValue(fEngineTargetName, fTargetLanguage);
+                regKey.SetValue(fEngineStyleName, fEngineStyle);
                 regKey.Close();
             }
             catch
