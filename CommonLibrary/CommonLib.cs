@@ -738,13 +738,13 @@ namespace CommonLibrary
             //validation c# to c++
             try
             {
-                retval = (fVBAHelper.bCancel == 0 ? true : false);
+                retval = fVBAHelper.bCancel == 0;
             }
             catch
             {
                 retval = true;
             }
-            if (retval == true)
+            if (retval)
                 g_TranslationOK = true;
             return retval;
         }

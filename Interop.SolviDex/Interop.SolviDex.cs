@@ -5,12 +5,11 @@ using System.Runtime.InteropServices;
 namespace SolviDex
 {
     /// <summary>
-    /// Declaration order fixes the vtable slots of this dual, dispatchable interface (flags
-    /// 0x1040), so reordering or inserting members breaks early-bound calls even though each member
-    /// has a DispId.
+    /// Declaration order fixes the vtable slots of this dual, dispatchable interface, so reordering
+    /// or inserting members breaks early-bound calls even though each member has a DispId.
     /// </summary>
     [Guid("3EC46D53-A317-46A4-AE59-46C3F19DB031")]
-    [TypeLibType((short) 0x1040)]
+    [TypeLibType(TypeLibTypeFlags.FDual | TypeLibTypeFlags.FDispatchable)]
     [ComImport]
     public interface IXlateHelper
     {
