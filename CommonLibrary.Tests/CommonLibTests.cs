@@ -74,13 +74,13 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J1_ConnectsToTheHelpers()
+        public void ConnectsToTheHelpers()
         {
             Assert.True(new CommonLib().IsTranslationOK());
         }
 
         [Fact]
-        public void J2_EngineStatusFallsBackAndIsReadBack()
+        public void EngineStatusFallsBackAndIsReadBack()
         {
             var lib = new CommonLib();
             lib.LoadEngineStatus("Test");
@@ -96,7 +96,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J3_EngineListsHoldUINamesBesideInternalNames()
+        public void EngineListsHoldUINamesBesideInternalNames()
         {
             var lib = Lib();
             Assert.Equal(3, lib.EnginePairCount);
@@ -107,7 +107,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J3_MoreThanTwoPairsFallBackToTheFirstAvailableCombination()
+        public void MoreThanTwoPairsFallBackToTheFirstAvailableCombination()
         {
             var lib = new CommonLib();
             lib.CurrentEnginePair = "French to German";
@@ -121,7 +121,7 @@ namespace CommonLibrary.Tests
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
-        public void J3_TwoPairsFallBackToTheFirstAvailablePair(bool isExJonly)
+        public void TwoPairsFallBackToTheFirstAvailablePair(bool isExJonly)
         {
             Engines("Japanese to English", "English to Korean");
             var lib = Lib(isExJonly);
@@ -131,7 +131,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J3_OnePairIsTaken_NoPairLeavesNothing()
+        public void OnePairIsTaken_NoPairLeavesNothing()
         {
             Engines("English to Korean");
             var lib = Lib();
@@ -147,7 +147,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J4_Styles()
+        public void StylesFollowThePairAndKeepTheSavedStyle()
         {
             var lib = Lib();
             Assert.Equal(2, lib.EngineStyleCount);
@@ -164,7 +164,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J5_ChoosingPairSourceTargetAndStyle()
+        public void ChoosingPairSourceTargetAndStyle()
         {
             var lib = Lib();
             lib.SetEngineStyleIndex(1);
@@ -196,7 +196,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J6_TranslatesWithTheCurrentPair()
+        public void TranslatesWithTheCurrentPair()
         {
             var lib = Lib();
             Assert.Equal("こんにちは 世界", lib.SyncTranslate("hello world"));
@@ -205,7 +205,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J6_HtmlModeAndEngineFailure()
+        public void HtmlModeAndEngineFailure()
         {
             var lib = Lib();
             const string html = "<b title=\"world\">hello</b>";
@@ -226,7 +226,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J7_CancelDialog()
+        public void CancelDialogShowsThePairAndReportsCancel()
         {
             var lib = Lib();
             Assert.True(lib.IsCancel());
@@ -243,7 +243,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J8_AppletsGetTheirProgIDTextPairAndStyle()
+        public void AppletsGetTheirProgIDTextPairAndStyle()
         {
             var lib = Lib();
             lib.SetEngineStyleIndex(1);
@@ -259,7 +259,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J9_StyleManagerAndFontPreferences()
+        public void StyleManagerAndFontPreferences()
         {
             var lib = Lib();
             Assert.Contains("TranslationStyleManager pair=English to Japanese style=Standard", StdErr(() => lib.LaunchStyleManager("x")));
@@ -267,7 +267,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J10_SpeaksTextAndSkipsEmptyText()
+        public void SpeaksTextAndSkipsEmptyText()
         {
             var lib = Lib();
             Assert.Contains("speak text=hello", StdErr(() => lib.LaunchAddinSpeech("hello")));
@@ -275,7 +275,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J11_Config()
+        public void ConfigIsKeptUnderTheStatusKey()
         {
             var lib = new CommonLib();
             string value = "kept";
@@ -288,7 +288,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J12_InstalledInfo()
+        public void InstalledProductsAreReadFromTheMachineKey()
         {
             var lib = new CommonLib();
             string name = "kept", version = "kept";
@@ -307,14 +307,14 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J13_ChromeNativeMessageHost()
+        public void ChromeNativeMessageHost()
         {
             new CommonLib().SetChromeNativeMessage("/opt/host.json");
             Assert.Equal("/opt/host.json", Registry.CurrentUser.OpenSubKey(Chrome).GetValue(""));
         }
 
         [Fact]
-        public void J14_HtmlHelpNeedsTheInstallKey()
+        public void HtmlHelpNeedsTheInstallKey()
         {
             var lib = new CommonLib();
             Assert.False(lib.LaunchHtmlHelp(@"\help.chm", "topic.htm"));
@@ -323,7 +323,7 @@ namespace CommonLibrary.Tests
         }
 
         [Fact]
-        public void J15_LanguageAndFontFacts()
+        public void LanguageAndFontFacts()
         {
             var lib = Lib();
             Assert.True(lib.IsDoubleBytesLanguage("Japanese"));
