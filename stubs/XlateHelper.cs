@@ -31,9 +31,9 @@ namespace SolviDex
             {
                 if (line.Trim().Length == 0 || line.StartsWith("#"))
                     continue;
-                string[] f = line.Split('|').Select(s => s.Trim()).ToArray();
-                var engine = new Engine { Pair = f[0], Styles = f[1].Split(',').Select(s => s.Trim()).ToArray(), SourceFont = f[2], TargetFont = f[3] };
-                foreach (string entry in f[4].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+                string[] fields = line.Split('|').Select(s => s.Trim()).ToArray();
+                var engine = new Engine { Pair = fields[0], Styles = fields[1].Split(',').Select(s => s.Trim()).ToArray(), SourceFont = fields[2], TargetFont = fields[3] };
+                foreach (string entry in fields[4].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
                 {
                     string[] words = entry.Split('=');
                     engine.Glossary[words[0]] = words[1];
